@@ -1,0 +1,10 @@
+/*
+ * Plain serializable pair of 2D limits, min and max, both zero by default.
+ */
+using UnityEngine;
+
+[System.Serializable]
+public class Boundary {
+	public Vector2 min = Vector2.zero;
+	public Vector2 max = Vector2.zero;
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Finish : MonoBehaviour
+{
+    public Car carScript;
+    public MainControl controlScript;
+
+    public virtual void OnTriggerEnter(Collider other)
+    {
+        if (((Component) (other)).gameObject.tag == "CAR")
+        {
+            MainControl.END = true;
+            carScript.finishLevel();
+            if (DATA.flagGumb)
+                StartCoroutine_Auto(controlScript.gumblerFinished());
+            else
+                controlScript.Finished();
+        }
+    }
+}
