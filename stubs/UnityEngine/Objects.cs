@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -104,8 +105,8 @@ namespace UnityEngine
         {
             c.gameObject = this;
             components.Add(c);
-            foreach (var field in c.GetType().GetFields())
-                if (field.FieldType.IsClass && !field.FieldType.IsSubclassOf(typeof(Object)) && field.GetValue(c) == null
+            foreach (var field in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                if (field.FieldType.IsClass && field.FieldType != typeof(string) && !field.FieldType.IsSubclassOf(typeof(Object)) && field.GetValue(c) == null
                     && field.FieldType.IsDefined(typeof(SerializableAttribute), false))
                     field.SetValue(c, Activator.CreateInstance(field.FieldType));
             if (c is MonoBehaviour) Engine.Call(c, "Awake");
