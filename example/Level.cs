@@ -26,12 +26,18 @@ public static class Level
         return o;
     }
 
-    // The first level: DATA, which lives on, and the start-up screen.
-    public static void StartUp()
+    // DATA, which lives on from the first level.
+    public static DATA Data()
     {
         var data = new GameObject("DATA");
-        data.AddComponent<DATA>();
         data.AddComponent<leadboltControl>();
+        return data.AddComponent<DATA>();
+    }
+
+    // The first level: DATA and the start-up screen; and the builders of the levels it leads to.
+    public static void StartUp()
+    {
+        Data();
         var load = new GameObject("gameload").AddComponent<gameload>();
         load.mySkin = new GUISkin();
         load.menuBGI = Art("background");
