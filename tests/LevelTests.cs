@@ -71,6 +71,7 @@ public class LevelTests : GameTest
         Assert.Equal((false, 0.8f, true), (MainControl.PAUSE, Time.timeScale, Car.audio.isPlaying));
         Level.control.gameObject.SendMessage("OnApplicationPause");
         Engine.Frame();
+        Assert.Equal((true, 0f), (MainControl.PAUSE, Time.timeScale));
         Assert.Contains("Game paused", Engine.Drawn);
         Engine.Press("close");
         Engine.Frame();
