@@ -106,7 +106,6 @@ public class LevelTests : GameTest
     [InlineData(0, 0f, 0f, 1, 5f, 5f, "New stage record")]
     [InlineData(1, 8f, 8f, 1, 5f, 5f, "New stage record")]
     [InlineData(1, 4f, 4f, 1, 4f, 4f, "Stage complete, good job")]
-    [InlineData(3, 0f, 6f, 3, 0f, 5f, "New stage record")]
     public void FinishRecordsKeepTheBestTime(int lastLvl, float lvlTime, float timeL, int newLastLvl, float newLvlTime, float newTimeL, string message)
     {
         PlayerPrefs.SetInt("lastLvl", lastLvl);

@@ -35,8 +35,6 @@ namespace UnityEngine
             this = m > 1e-5f ? this / m : zero;
         }
         public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
-        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-        public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
     }
 
     public struct Vector4
@@ -139,7 +137,7 @@ namespace UnityEngine
     }
 
     [InlineArray(16)]
-    public struct Floats16 { float element; }
+    internal struct Floats16 { float element; }
 
     public struct Matrix4x4
     {
