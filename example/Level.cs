@@ -123,8 +123,8 @@ public static class Level
         control.level = number;
         control.levelType = levelType;
         control.carScript = car;
-        foreach (var name in new[] { "timeBoard", "play", "close", "replay", "next", "reset" })
-            typeof(MainControl).GetField(name == "timeBoard" ? name : name + "Btn").SetValue(control, Art(name));
+        (control.timeBoard, control.playBtn, control.closeBtn, control.replayBtn, control.nextBtn, control.resetBtn) =
+            (Art("timeBoard"), Art("play"), Art("close"), Art("replay"), Art("next"), Art("reset"));
         var finishScript = (finish = Make("Finish", at: new Vector3(0, 0.5f, 40))).AddComponent<Finish>();
         finish.AddComponent<Collider>();
         finishScript.carScript = car;
