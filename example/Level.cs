@@ -91,7 +91,6 @@ public static class Level
         car.centerOfMass = Make("centerOfMass", parent: carObject, at: new Vector3(0, 0.3f, 0)).transform;
         Make("body", parent: carObject).AddComponent<MeshRenderer>();
         car.explosion = Make("explosion");
-        car.explosion.SetActive(false);
         cam.target = carObject.transform;
 
         Make("cshadow", parent: carObject);
