@@ -13,7 +13,7 @@ static class Program
     // Runs frames, then prints what the last one drew, under the level that drew it, if it changed.
     static void Frames(int count = 1)
     {
-        string level = Application.loadedLevelName;
+        string level = null;
         for (int n = 0; n < count; n++)
         {
             level = Application.loadedLevelName;
