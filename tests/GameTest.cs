@@ -22,10 +22,9 @@ public abstract class GameTest
         Engine.Frame();
     }
 
-    protected static GameObject Thing(string tag, Vector3 at = default)
+    protected static GameObject Thing(string tag)
     {
         var thing = new GameObject(tag) { tag = tag };
-        thing.transform.position = at;
         thing.AddComponent<Collider>();
         return thing;
     }
