@@ -180,14 +180,14 @@ using System.Collections;
 		else if (Input.GetAxis("Horizontal") == 1 || TR && ! TL) {
 			if (wfl.steerAngle < 21) {
 				wfl.steerAngle = wfl.steerAngle + DATA.optSteerRate;
-				wfr.steerAngle = wfl.steerAngle + DATA.optSteerRate;
+				wfr.steerAngle = wfr.steerAngle + DATA.optSteerRate;
 			}
 		}
 
 		else if (Input.GetAxis("Horizontal") == -1 || ! TR && TL) {			
 			if (wfl.steerAngle > -21) {
 				wfl.steerAngle = wfl.steerAngle - DATA.optSteerRate;
-				wfr.steerAngle = wfl.steerAngle - DATA.optSteerRate;
+				wfr.steerAngle = wfr.steerAngle - DATA.optSteerRate;
 			}
 		}
 
@@ -199,12 +199,12 @@ using System.Collections;
 
 			else if (wfl.steerAngle > 0) {
 				wfl.steerAngle = wfl.steerAngle - DATA.optSteerReturn;
-				wfr.steerAngle = wfl.steerAngle - DATA.optSteerReturn;
+				wfr.steerAngle = wfr.steerAngle - DATA.optSteerReturn;
 			}
 
 			else if (wfl.steerAngle < 0) {
 				wfl.steerAngle = wfl.steerAngle + DATA.optSteerReturn;
-				wfr.steerAngle = wfl.steerAngle + DATA.optSteerReturn;
+				wfr.steerAngle = wfr.steerAngle + DATA.optSteerReturn;
 			}
 		}
 
@@ -220,8 +220,8 @@ using System.Collections;
 		}
 		else if (Input.acceleration.x > 0.1f || Input.acceleration.x < -0.1f) {
 
-			if (Input.acceleration.x * DATA.optSteerRate * 25 > 21) wfl.steerAngle = 21;
-			else if (Input.acceleration.x * DATA.optSteerRate * 25 < -21) wfl.steerAngle = -21;
+			if (Input.acceleration.x * DATA.optSteerRate * 25 > 21) { wfl.steerAngle = 21; wfr.steerAngle = 21; }
+			else if (Input.acceleration.x * DATA.optSteerRate * 25 < -21) { wfl.steerAngle = -21; wfr.steerAngle = -21; }
 			else {
 			wfl.steerAngle = Input.acceleration.x * DATA.optSteerRate * 16;
 			wfr.steerAngle = Input.acceleration.x * DATA.optSteerRate * 16;
@@ -250,7 +250,7 @@ using System.Collections;
 			transform.rotation = resetPoint[resetCnt].transform.rotation;	
 		}
 
-		if (Input.GetButton("Jump")) {
+		if (Input.GetButtonDown("Jump")) {
 			audioUnPause();
 		}
 	}
@@ -455,10 +455,11 @@ using System.Collections;
 		while (isBoosting) yield return null;
 
 		isBoosting = true;
+		int baseTorque = torque;
 		torque = 45;
 		maxSpeed = 25;
 		yield return new WaitForSeconds (2);
-		torque = 30;
+		torque = baseTorque;
 		maxSpeed = 20;
 		isBoosting = false;
 

@@ -75,9 +75,10 @@ public class CarTests : GameTest
     {
         StartLevel();
         Input.acceleration = new Vector3(tilt, 0, 0);
-        Car.wfl.steerAngle = 5;
+        Car.wfl.steerAngle = Car.wfr.steerAngle = 5;
         Engine.Frame();
         Assert.Equal(angle, Car.wfl.steerAngle, 4);
+        Assert.Equal(angle, Car.wfr.steerAngle, 4);
     }
 
     [Theory]
@@ -126,6 +127,17 @@ public class CarTests : GameTest
         Assert.Equal(45, Car.torque);
         Engine.Frame(125);
         Assert.Equal(30, Car.torque);
+    }
+
+    [Fact]
+    public void OnIceABoostEndsAtTheIceTorque()
+    {
+        StartLevel();
+        Car.onIce = true;
+        Car.Start();
+        Enter(Car, Thing("puBoost"));
+        Engine.Frame(131);
+        Assert.Equal(300, Car.torque);
     }
 
     [Fact]
