@@ -91,6 +91,10 @@ public class DATA : MonoBehaviour
         string data = www.text;
         string[] adData = data.Split(new char[] { char.Parse(","
             ) });
+        if (adData.Length < 2)
+        {
+            yield break;
+        }
         adVar = adData[0];
         adPct = UnityBuiltins.parseInt(adData[1]);
     }
