@@ -98,6 +98,7 @@ public class MainControl : MonoBehaviour {
 		
 		
 		seconds = Mathf.Round(seconds*10)/10;
+		if(seconds == 60) { minutes++; seconds = 0; }
 		secondsDisp = seconds.ToString();
 		
 		if(seconds >= 10) {}
