@@ -51,9 +51,9 @@ using System.Collections;
 
 	virtual	public void Start () {
 
-		controlScript = (MainControl) GameObject.Find("GENERAL").GetComponent(typeof(MainControl));
-		camScript = (CameraSwingman) GameObject.Find("Main Camera").GetComponent(typeof(CameraSwingman));
-		camSensScript = (CameraSensor) GameObject.Find("camCheck").GetComponent(typeof(CameraSensor));
+		controlScript = GameObject.Find("GENERAL").GetComponent<MainControl>();
+		camScript = GameObject.Find("Main Camera").GetComponent<CameraSwingman>();
+		camSensScript = GameObject.Find("camCheck").GetComponent<CameraSensor>();
 
 		// center of mass	
 		rigidbody.centerOfMass = centerOfMass.localPosition;
@@ -405,19 +405,14 @@ using System.Collections;
 				MainControl.FAIL = true;
 
 				// hide car & disable
-				Component[] meshRenderers = null;
-				meshRenderers = (Component[]) GetComponentsInChildren(typeof(MeshRenderer));
+				MeshRenderer[] meshRenderers = GetComponentsInChildren<MeshRenderer>();
 				for (int i = 0; i < meshRenderers.Length; i ++) {
-					(meshRenderers[i] as MeshRenderer).enabled = false;
+					meshRenderers[i].enabled = false;
 				}
 
-				GameObject shadow = null;
-				shadow = GameObject.Find("cshadow");
-				shadow.SetActive(false);
+				GameObject.Find("cshadow").SetActive(false);
 
-				GameObject taillights = null;
-				taillights = GameObject.Find("taillights");
-				taillights.SetActive(false);
+				GameObject.Find("taillights").SetActive(false);
 				
 				SetMotorTorque (0);
 				SetBrakeTorque(30);
@@ -441,8 +436,7 @@ using System.Collections;
 		}
 
 		if (other.gameObject.tag == "resetPoint") {
-			resetPoint resScr;
-			resScr = (resetPoint) other.gameObject.GetComponent("resetPoint");
+			resetPoint resScr = other.gameObject.GetComponent<resetPoint>();
 
 			if (resScr.num > resetCnt) resetCnt = resScr.num;
 		}
@@ -532,19 +526,14 @@ using System.Collections;
 				MainControl.FAIL = true;
 
 				// hide car & disable
-				Component[] meshRenderers = null;
-				meshRenderers = (Component[]) GetComponentsInChildren(typeof(MeshRenderer));
+				MeshRenderer[] meshRenderers = GetComponentsInChildren<MeshRenderer>();
 				for (int i = 0; i < meshRenderers.Length; i ++) {
-					(meshRenderers[i] as MeshRenderer).enabled = false;
+					meshRenderers[i].enabled = false;
 				}
 
-				GameObject shadow = null;
-				shadow = GameObject.Find("cshadow");
-				shadow.SetActive(false);
+				GameObject.Find("cshadow").SetActive(false);
 
-				GameObject taillights = null;
-				taillights = GameObject.Find("taillights");
-				taillights.SetActive(false);
+				GameObject.Find("taillights").SetActive(false);
 				
 				SetMotorTorque (0);
 				SetBrakeTorque(30);

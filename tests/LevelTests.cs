@@ -165,7 +165,7 @@ public class LevelTests : GameTest
         float height = Level.cam.height;
         Engine.Frame(10);
         Assert.True(MainControl.FAIL && Car.isCrashed && Car.audioScript.isCrashed);
-        Assert.DoesNotContain(Car.GetComponentsInChildren(typeof(MeshRenderer)).Cast<MeshRenderer>(), r => r.enabled);
+        Assert.DoesNotContain(Car.GetComponentsInChildren<MeshRenderer>(), r => r.enabled);
         Assert.False(GameObject.Find("cshadow") || GameObject.Find("taillights"));
         Assert.True(GameObject.Find("explosion(Clone)"));
         Assert.True(Level.cam.height > height);

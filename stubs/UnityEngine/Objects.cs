@@ -40,13 +40,11 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public Component GetComponent(string type) => gameObject.GetComponent(type);
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 
-        public Component[] GetComponentsInChildren(Type type) =>
-            gameObject.components.Where(type.IsInstanceOfType)
-                .Concat(transform.children.Where(t => t.gameObject.active).SelectMany(t => t.GetComponentsInChildren(type)))
+        public T[] GetComponentsInChildren<T>() where T : Component =>
+            gameObject.components.OfType<T>()
+                .Concat(transform.children.Where(t => t.gameObject.active).SelectMany(t => t.GetComponentsInChildren<T>()))
                 .ToArray();
 
         public Rigidbody rigidbody => GetComponent<Rigidbody>();
@@ -113,9 +111,7 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
-        public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
+        public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
 
         public void SendMessage(string methodName, object value = null)
         {
