@@ -295,25 +295,25 @@ using System.Collections;
 
 	// STIFFNESS DUAL
 
-	virtual public void SetStifnessDual (object stFW, object stSW) {
+	virtual public void SetStifnessDual (float stFW, float stSW) {
 
 		WheelFrictionCurve curve;
 
-		curve = wfl.forwardFriction; curve.stiffness = System.Convert.ToSingle(stFW); wfl.forwardFriction = curve;
-		curve = wfr.forwardFriction; curve.stiffness = System.Convert.ToSingle(stFW); wfr.forwardFriction = curve;
-		curve = wrl.forwardFriction; curve.stiffness = System.Convert.ToSingle(stFW); wrl.forwardFriction = curve;
-		curve = wrr.forwardFriction; curve.stiffness = System.Convert.ToSingle(stFW); wrr.forwardFriction = curve;
+		curve = wfl.forwardFriction; curve.stiffness = stFW; wfl.forwardFriction = curve;
+		curve = wfr.forwardFriction; curve.stiffness = stFW; wfr.forwardFriction = curve;
+		curve = wrl.forwardFriction; curve.stiffness = stFW; wrl.forwardFriction = curve;
+		curve = wrr.forwardFriction; curve.stiffness = stFW; wrr.forwardFriction = curve;
 
-		curve = wfl.sidewaysFriction; curve.stiffness = System.Convert.ToSingle(stSW); wfl.sidewaysFriction = curve;
-		curve = wfr.sidewaysFriction; curve.stiffness = System.Convert.ToSingle(stSW); wfr.sidewaysFriction = curve;
-		curve = wrl.sidewaysFriction; curve.stiffness = System.Convert.ToSingle(stSW); wrl.sidewaysFriction = curve;
-		curve = wrr.sidewaysFriction; curve.stiffness = System.Convert.ToSingle(stSW); wrr.sidewaysFriction = curve;
+		curve = wfl.sidewaysFriction; curve.stiffness = stSW; wfl.sidewaysFriction = curve;
+		curve = wfr.sidewaysFriction; curve.stiffness = stSW; wfr.sidewaysFriction = curve;
+		curve = wrl.sidewaysFriction; curve.stiffness = stSW; wrl.sidewaysFriction = curve;
+		curve = wrr.sidewaysFriction; curve.stiffness = stSW; wrr.sidewaysFriction = curve;
 
 	}
 
 	// MOTOR TORQUE
 
-	virtual public void SetMotorTorque (float ldt) {		
+	virtual public void SetMotorTorque (float motorTorque) {		
 
 		if (isCrashed) {
 			wrl.motorTorque = 0;
@@ -323,17 +323,17 @@ using System.Collections;
 		}
 
 		else {
-		wrl.motorTorque = ldt;
-		wrr.motorTorque = ldt;
-		wfl.motorTorque = ldt;
-		wfr.motorTorque = ldt;
+		wrl.motorTorque = motorTorque;
+		wrr.motorTorque = motorTorque;
+		wfl.motorTorque = motorTorque;
+		wfr.motorTorque = motorTorque;
 		}
 
 	}
 
 	// MOTOR BRAKE
 
-	virtual public void SetBrakeTorque (object lbt) {
+	virtual public void SetBrakeTorque (float brakeTorque) {
 
 		if (isCrashed) {
 			wfl.brakeTorque = 90;
@@ -344,10 +344,10 @@ using System.Collections;
 
 		else {
 
-		wfl.brakeTorque = System.Convert.ToSingle(lbt);
-		wfr.brakeTorque = System.Convert.ToSingle(lbt);
-		wrl.brakeTorque = System.Convert.ToSingle(lbt);
-		wrr.brakeTorque = System.Convert.ToSingle(lbt);
+		wfl.brakeTorque = brakeTorque;
+		wfr.brakeTorque = brakeTorque;
+		wrl.brakeTorque = brakeTorque;
+		wrr.brakeTorque = brakeTorque;
 		}
 
 	}
