@@ -14,7 +14,7 @@ using System.Collections;
 		public WheelCollider wrr;
 		public Transform centerOfMass;
 		private float speed;
-		private float speed2;
+		private float absSpeed;
 		public bool FW;
 		public bool BW;
 		public bool TL;
@@ -110,17 +110,17 @@ using System.Collections;
 		// SPEED COMPUTATION
 
 		speed = wrl.rpm * 0.188f * 3.14f;
-		speed2 = wrl.rpm * 0.188f * 3.14f;
+		absSpeed = wrl.rpm * 0.188f * 3.14f;
 		speed = speed * 60 / 1000;
-		speed2 = speed2 * 60 / 1000;
+		absSpeed = absSpeed * 60 / 1000;
 
-		// SPEED 2
+		// REVERSE CAMERA / ABSOLUTE SPEED
 
 		if (speed >= -5) CameraSwingman.angleAdjust = 0;
 		else CameraSwingman.angleAdjust = 180;
 	
-		if (speed2 < 0) {
-			speed2 = speed2 - 2 * speed;	
+		if (absSpeed < 0) {
+			absSpeed = absSpeed - 2 * speed;	
 		}
 
 		if (rigidbody.velocity.magnitude > 7) SetStifness(0.24f);
@@ -236,12 +236,12 @@ using System.Collections;
 
 		// SOUND MACHINE
 
-		if (speed2 < 2f) audiosource.volume = 0;
+		if (absSpeed < 2f) audiosource.volume = 0;
 		else audiosource.volume = 0.3f;
 
-		if (speed2 < 1) audiosource.pitch = 0.6f; // idle
-		else if (speed2 > 1 && speed2 < 10) audiosource.pitch = 0.044444446f * speed2 + 0.5555556f;
-		else if (speed2 > 10) audiosource.pitch = 1;
+		if (absSpeed < 1) audiosource.pitch = 0.6f; // idle
+		else if (absSpeed > 1 && absSpeed < 10) audiosource.pitch = 0.044444446f * absSpeed + 0.5555556f;
+		else if (absSpeed > 10) audiosource.pitch = 1;
 
 		if (Input.GetButton("reset")) {
 			rigidbody.velocity = Vector3.zero;
