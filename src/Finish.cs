@@ -8,12 +8,12 @@ public class Finish : MonoBehaviour
 
     public virtual void OnTriggerEnter(Collider other)
     {
-        if (((Component) (other)).gameObject.tag == "CAR")
+        if (other.gameObject.tag == "CAR")
         {
             MainControl.END = true;
             carScript.finishLevel();
             if (DATA.flagGumb)
-                StartCoroutine_Auto(controlScript.gumblerFinished());
+                StartCoroutine(controlScript.gumblerFinished());
             else
                 controlScript.Finished();
         }

@@ -8,7 +8,7 @@ public class FinishBall : MonoBehaviour
 
     public virtual void OnTriggerEnter(Collider other)
     {
-        if (((Component) (other)).gameObject.tag == "ball")
+        if (other.gameObject.tag == "ball")
         {
             MainControl.END = true;
             carScript.finishLevel();

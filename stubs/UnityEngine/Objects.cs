@@ -71,8 +71,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
-
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.repeats.Add(new Engine.Repeat(this, methodName, Time.time + time, repeatRate));
     }
