@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityScript.Lang;
 using System.Collections;
 
 [System.Serializable]
@@ -16,7 +15,7 @@ public class DATA : MonoBehaviour
     [System.NonSerialized]
     public static int optSteerPos;
     public int sccount;
-    private string url;
+    private string url = "http://ads.example/TTR1.txt";
     [System.NonSerialized]
     public static string adVar;
     [System.NonSerialized]
@@ -24,11 +23,6 @@ public class DATA : MonoBehaviour
     [System.NonSerialized]
     public static bool flagGumb;
     public int gSeed;
-    public DATA()
-    {
-        url = "http://ads.example/TTR1.txt";
-    }
-
     [System.NonSerialized]
     public static string levelToLoad = "a";
     [System.NonSerialized]
@@ -89,14 +83,13 @@ public class DATA : MonoBehaviour
             yield break;
         }
         string data = www.text;
-        string[] adData = data.Split(new char[] { char.Parse(","
-            ) });
+        string[] adData = data.Split(',');
         if (adData.Length < 2)
         {
             yield break;
         }
         adVar = adData[0];
-        adPct = UnityBuiltins.parseInt(adData[1]);
+        adPct = int.Parse(adData[1]);
     }
 
     public virtual void OnGUI()
