@@ -8,12 +8,10 @@ public class AR_bar : UnityEngine.MonoBehaviour
 {
     public UnityEngine.WheelCollider WheelL;
     public UnityEngine.WheelCollider WheelR;
-    public float AntiRoll;
-    public AR_bar() => this.AntiRoll = 5000f;
+    public float AntiRoll = 5000f;
     public virtual void Update()
     {
         UnityEngine.WheelHit hit;
-        hit = default(UnityEngine.WheelHit);
         float travelL = 1f;
         float travelR = 1f;
         bool groundedL = WheelL.GetGroundHit(out hit);
