@@ -34,13 +34,13 @@ public class CameraSensor : UnityEngine.MonoBehaviour
     public virtual void FixedUpdate()
     {
         // Each value moves 0.01 per physics step, so going from 0.3 to 1.2 takes about 90 steps.
-        if (!(this.camScript.height >= this.targetHeight))
+        if (this.camScript.height < this.targetHeight)
             this.camScript.height = this.camScript.height + 0.01f;
-        else if (!(this.camScript.height <= this.targetHeight))
+        else if (this.camScript.height > this.targetHeight)
                 this.camScript.height = this.camScript.height - 0.01f;
-        if (!(this.camScript.distance >= this.targetDistance))
+        if (this.camScript.distance < this.targetDistance)
             this.camScript.distance = this.camScript.distance + 0.01f;
-        else if (!(this.camScript.distance <= this.targetDistance))
+        else if (this.camScript.distance > this.targetDistance)
                 this.camScript.distance = this.camScript.distance - 0.01f;
     }
 }

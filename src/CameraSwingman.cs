@@ -9,30 +9,23 @@
 public class CameraSwingman : UnityEngine.MonoBehaviour
 {
     public UnityEngine.Transform target;
-    public float distance;
-    public float height;
-    public float heightDamping;
-    public float rotationDamping;
+    public float distance = 10f;
+    public float height = 5f;
+    public float heightDamping = 2f;
+    public float rotationDamping = 3f;
     public bool tempRise;
     [System.NonSerialized]
     static public float angleAdjust;
-    public CameraSwingman()
-    {
-        this.distance = 10f;
-        this.height = 5f;
-        this.heightDamping = 2f;
-        this.rotationDamping = 3f;
-    }
     public virtual void FixedUpdate()
     {
         // Rises 0.05 and backs off 0.01 per step until height reaches 10.
-        if (MainControl.FAIL && !(this.height >= 10))
+        if (MainControl.FAIL && this.height < 10)
         {
             this.distance = this.distance + 0.01f;
             this.height = this.height + 0.05f;
         }
         // Same rise, but capped at a height of 3.
-        if (this.tempRise && !(this.height >= 3))
+        if (this.tempRise && this.height < 3)
         {
             this.distance = this.distance + 0.01f;
             this.height = this.height + 0.05f;
@@ -41,7 +34,7 @@ public class CameraSwingman : UnityEngine.MonoBehaviour
     public virtual void LateUpdate()
     {
         // With no target the camera keeps its last pose.
-        if (!(bool) this.target)
+        if (!this.target)
             return;
         float wantedRotationAngle = this.target.eulerAngles.y + CameraSwingman.angleAdjust;
         float wantedHeight = this.target.position.y + this.height;
